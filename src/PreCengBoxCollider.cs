@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class PreCengBoxCollider : MonoBehaviour {
+    public BoxCollider boxCollider;
+    [HideInInspector]
+    public int ceng;
+
+    void Start () {
+
+	}
+	
+	void Update () {
+		
+	}
+
+    public void SetCeng(int ceng)
+    {
+        this.ceng = ceng;
+        PreCubeItem targetCube = GameManager.gameManagerInsta.gamePanel.cubeItemList[ceng * 25];
+        transform.position = new Vector3(0, targetCube.transform.position.y, 0);
+
+        transform.localScale = new Vector3(5.5f, 1, 5.5f);
+    }
+}
