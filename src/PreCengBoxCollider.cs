@@ -21,4 +21,12 @@ public class PreCengBoxCollider : MonoBehaviour {
 
         transform.localScale = new Vector3(5.5f, 1, 5.5f);
     }
+
+    /// <summary>
+    /// 点击该层，切换到该层
+    /// </summary>
+    void OnMouseDown()
+    {
+        GameManager.gameManagerInsta.gamePanel.ShowCeng(ceng);
+    }
 }

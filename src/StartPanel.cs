@@ -46,6 +46,18 @@ public class StartPanel : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// 重置进度
+    /// </summary>
+    public void OnResetJinDuClick()
+    {
+        GameManager.gameManagerInsta.soundManager.PlayButtonAudio();
+
+        CommonDefine.passLevelList.Clear();
+        CommonDefine.SavePassLevel();
+        RefreshGameLevels();
+    }
+
     void RefreshGameLevels()
     {
         foreach (var item in levelItemList)
