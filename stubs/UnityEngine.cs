@@ -248,7 +248,7 @@ namespace UnityEngine
 
     public struct Color(float r, float g, float b)
     {
-        public float r = r, g = g, b = b, a = 1;
+        public float r = r, g = g, b = b;
         public static Color black => new Color(0, 0, 0);
         public static Color white => new Color(1, 1, 1);
         public static Color red => new Color(1, 0, 0);
