@@ -133,6 +133,7 @@ public class AdmobController
     public void HandlerOnInterstitialAdClosed(object sender, System.EventArgs args)
     {
         Debug.Log("-----------------HandlerOnInterstitialAdClosed");
+        interstitialAd.Destroy();
         LoadinterstitialAd();
     }
 

@@ -46,7 +46,7 @@ public class TuiJianGame : MonoBehaviour
         else
         {
             // 已经拉取过网络了
-            if (tuiJianList.Count == 0)
+            if (tuiJianList.Count == 0 || isCloseTuiJian)
             {
                 gameObject.SetActive(false);
                 return;
@@ -69,7 +69,7 @@ public class TuiJianGame : MonoBehaviour
         WWW www = new WWW("http://recommend.example:8080/TuiJian/hbws.txt");
         yield return www;
 
-        tuiJianList = new List<TuiJianData>();
+        List<TuiJianData> loadList = new List<TuiJianData>();
         if (www.error == null)
         {
             string[] arrRows = www.text.Split(new string[]{ "\r\n" }, System.StringSplitOptions.None);
@@ -96,10 +96,15 @@ public class TuiJianGame : MonoBehaviour
                     tuiJianData.gameIcon = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
                 }
                 
-                tuiJianList.Add(tuiJianData);
+                loadList.Add(tuiJianData);
             }
 
+            tuiJianList = loadList;
             ShowTuiJianGame();
+        }
+        else
+        {
+            tuiJianList = loadList;
         }
     }
 
@@ -116,6 +121,7 @@ public class TuiJianGame : MonoBehaviour
     {
         GameManager.gameManagerInsta.soundManager.PlayButtonAudio();
 
+        isCloseTuiJian = true;
         gameObject.SetActive(false);
     }
 }

@@ -63,6 +63,8 @@ namespace GoogleMobileAds.Api
             OnAdOpening?.Invoke(this, EventArgs.Empty);
             OnAdClosed?.Invoke(this, EventArgs.Empty);
         }
+
+        public void Destroy() => isLoaded = false;
     }
 
     public class RewardBasedVideoAd
