@@ -37,15 +37,15 @@ public class PreKuaiItem : MonoBehaviour {
         }
 
 
-        // 统计翻色方块个数
-        List<int> fanseGeShu = new List<int>();
+        // 记录要翻色的方块
+        List<int> fanSeIndexList = new List<int>();
         int hang = kuaiIndex / 5;
         int lie = kuaiIndex % 5;
 
         // 1.自身翻色
         DoFanSe();
         int currentKuaiIndex = GameManager.gameManagerInsta.gamePanel.currentCeng * 25 + kuaiIndex;
-        fanseGeShu.Add(currentKuaiIndex);
+        fanSeIndexList.Add(currentKuaiIndex);
 
         if (isCheXiao)
         {
@@ -60,34 +60,34 @@ public class PreKuaiItem : MonoBehaviour {
         if (hang != 0)
         {
             GameManager.gameManagerInsta.gamePanel.kuaiItemList[kuaiIndex - 5].DoFanSe();
-            fanseGeShu.Add(GameManager.gameManagerInsta.gamePanel.currentCeng * 25 + kuaiIndex - 5);
+            fanSeIndexList.Add(GameManager.gameManagerInsta.gamePanel.currentCeng * 25 + kuaiIndex - 5);
         }
         if (hang != 4)
         {
             GameManager.gameManagerInsta.gamePanel.kuaiItemList[kuaiIndex + 5].DoFanSe();
-            fanseGeShu.Add(GameManager.gameManagerInsta.gamePanel.currentCeng * 25 + kuaiIndex + 5);
+            fanSeIndexList.Add(GameManager.gameManagerInsta.gamePanel.currentCeng * 25 + kuaiIndex + 5);
         }
         if (lie != 0)
         {
             GameManager.gameManagerInsta.gamePanel.kuaiItemList[kuaiIndex - 1].DoFanSe();
-            fanseGeShu.Add(GameManager.gameManagerInsta.gamePanel.currentCeng * 25 + kuaiIndex - 1);
+            fanSeIndexList.Add(GameManager.gameManagerInsta.gamePanel.currentCeng * 25 + kuaiIndex - 1);
         }
         if (lie != 4)
         {
             GameManager.gameManagerInsta.gamePanel.kuaiItemList[kuaiIndex + 1].DoFanSe();
-            fanseGeShu.Add(GameManager.gameManagerInsta.gamePanel.currentCeng * 25 + kuaiIndex + 1);
+            fanSeIndexList.Add(GameManager.gameManagerInsta.gamePanel.currentCeng * 25 + kuaiIndex + 1);
         }
 
         if(GameManager.gameManagerInsta.gamePanel.currentCeng != 0)
         {
-            fanseGeShu.Add((GameManager.gameManagerInsta.gamePanel.currentCeng - 1) * 25 + kuaiIndex);
+            fanSeIndexList.Add((GameManager.gameManagerInsta.gamePanel.currentCeng - 1) * 25 + kuaiIndex);
         }
         if(GameManager.gameManagerInsta.gamePanel.currentCeng != GamePanel.cengCount - 1)
         {
-            fanseGeShu.Add((GameManager.gameManagerInsta.gamePanel.currentCeng + 1) * 25 + kuaiIndex);
+            fanSeIndexList.Add((GameManager.gameManagerInsta.gamePanel.currentCeng + 1) * 25 + kuaiIndex);
         }
 
-        foreach (int fanSeIndex in fanseGeShu)
+        foreach (int fanSeIndex in fanSeIndexList)
         {
             GameManager.gameManagerInsta.gamePanel.cubeItemList[fanSeIndex].DoFanSe();
         }
