@@ -76,9 +76,9 @@ public class StartPanel : MonoBehaviour
 
         // 调整GridLayoutGroup高度
         float childCount = grid.transform.childCount;
-        int flug = 4;
-        float sizeY = (childCount + flug - 1) / flug * grid.cellSize.y + 3;
-        sizeY += ((childCount + flug - 1) / flug - 1) * grid.spacing.y;
+        int lieCount = 4;
+        float sizeY = (childCount + lieCount - 1) / lieCount * grid.cellSize.y + 3;
+        sizeY += ((childCount + lieCount - 1) / lieCount - 1) * grid.spacing.y;
         grid.GetComponent<RectTransform>().SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, sizeY);
 
 
