@@ -16,8 +16,8 @@ public class PreCengBoxCollider : MonoBehaviour {
     public void SetCeng(int ceng)
     {
         this.ceng = ceng;
-        PreCubeItem targetCube = GameManager.gameManagerInsta.gamePanel.cubeItemList[ceng * 25];
-        transform.position = new Vector3(0, targetCube.transform.position.y, 0);
+        PreCubeItem firstCube = GameManager.gameManagerInsta.gamePanel.cubeItemList[ceng * 25];
+        transform.position = new Vector3(0, firstCube.transform.position.y, 0);
 
         transform.localScale = new Vector3(5.5f, 1, 5.5f);
     }
