@@ -25,7 +25,7 @@ public class AdmobController
         bannerView.LoadAd(request);
     }
 
-    void LoadinterstitialAd()
+    void LoadInterstitialAd()
     {
         interstitialAd = new InterstitialAd(adUnitIds[enAdType.Interstitial]);
         interstitialAd.OnAdFailedToLoad += HandlerOnInterstitialAdFailedToLoad;
@@ -52,7 +52,7 @@ public class AdmobController
                 LoadBannerAd();
                 break;
             case enAdType.Interstitial:
-                LoadinterstitialAd();
+                LoadInterstitialAd();
                 break;
             case enAdType.Rewarded:
                 rewardBasedVideoAd = RewardBasedVideoAd.Instance;
@@ -134,7 +134,7 @@ public class AdmobController
     {
         Debug.Log("-----------------HandlerOnInterstitialAdClosed");
         interstitialAd.Destroy();
-        LoadinterstitialAd();
+        LoadInterstitialAd();
     }
 
     /// <summary>
