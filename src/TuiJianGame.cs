@@ -73,8 +73,7 @@ public class TuiJianGame : MonoBehaviour
         if (www.error == null)
         {
             string[] arrRows = www.text.Split(new string[]{ "\r\n" }, System.StringSplitOptions.None);
-            List<string> rowList = new List<string>(arrRows);
-            foreach (string item in rowList)
+            foreach (string item in arrRows)
             {
                 TuiJianData tuiJianData = new TuiJianData();
                 string[] arrCols = item.Split(',');
